@@ -1,0 +1,10 @@
+/*
+ * The fields an event subscription selects.
+ */
+namespace NormeTra.UaBase
+{
+    public class EventFilter
+    {
+        public SimpleAttributeOperand[] SelectClauses { get; set; }
+    }
+}

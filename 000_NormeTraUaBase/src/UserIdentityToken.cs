@@ -1,0 +1,10 @@
+/*
+ * The user token a client presents.
+ */
+namespace NormeTra.UaBase
+{
+    public class UserIdentityToken
+    {
+        public string PolicyId { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+/*
+ * The OPC UA Guid type.
+ */
+using System;
+
+namespace NormeTra.UaBase
+{
+    public struct Uuid
+    {
+        public Uuid(Guid guid)
+        {
+            m_guid = guid;
+        }
+
+        public static implicit operator Guid(Uuid value) => value.m_guid;
+
+        public override string ToString() => m_guid.ToString();
+
+        private readonly Guid m_guid;
+    }
+}
