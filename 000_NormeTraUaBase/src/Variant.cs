@@ -38,7 +38,11 @@ namespace NormeTra.UaBase
 
         public ushort ToUInt16() => Convert.ToUInt16(m_value, CultureInfo.InvariantCulture);
 
+        public int ToInt32() => Convert.ToInt32(m_value, CultureInfo.InvariantCulture);
+
         public uint ToUInt32() => Convert.ToUInt32(m_value, CultureInfo.InvariantCulture);
+
+        public ulong ToUInt64() => Convert.ToUInt64(m_value, CultureInfo.InvariantCulture);
 
         public double ToDouble() => Convert.ToDouble(m_value, CultureInfo.InvariantCulture);
 

@@ -1,0 +1,9 @@
+/*
+ * Checks whether a user may access a node.
+ */
+namespace NormeTra.UaServer
+{
+    public interface IUserAccessManager
+    {
+    }
+}

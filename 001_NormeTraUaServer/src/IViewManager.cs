@@ -1,0 +1,9 @@
+/*
+ * Manages the views of a server.
+ */
+namespace NormeTra.UaServer
+{
+    public interface IViewManager
+    {
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * The service that a transaction carries out.
+ */
+namespace NormeTra.UaServer
+{
+    public enum TransactionType
+    {
+        Call
+    }
+}
