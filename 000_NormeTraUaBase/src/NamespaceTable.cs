@@ -25,14 +25,6 @@ namespace NormeTra.UaBase
         }
 
         /// <summary>
-        /// The URI at an index, or null past the end of the table.
-        /// </summary>
-        public string GetString(ushort index)
-        {
-            return index < m_uris.Count ? m_uris[index] : null;
-        }
-
-        /// <summary>
         /// Adds a URI unless the table holds it, and returns its index.
         /// </summary>
         public ushort Append(string uri)

@@ -14,8 +14,6 @@ namespace NormeTra.UaBase
 
         public static implicit operator Guid(Uuid value) => value.m_guid;
 
-        public override string ToString() => m_guid.ToString();
-
         private readonly Guid m_guid;
     }
 }

@@ -82,7 +82,6 @@ namespace NormeTra.UaBase
             return Convert.ToString(m_value, CultureInfo.InvariantCulture);
         }
 
-        public static implicit operator Variant(bool value) => new Variant(value);
         public static implicit operator Variant(ushort value) => new Variant(value);
         public static implicit operator Variant(uint value) => new Variant(value);
         public static implicit operator Variant(double value) => new Variant(value);

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of AddressSpaceFileType: export a namespace into the file, asynchronously;
+ * Handles the methods of AddressSpaceFileType: export a namespace into the file, asynchronously;
  * each returns a task of its status, or of a result that carries the status and the outputs. A
  * handler for this type handles FileType's methods too.
  */

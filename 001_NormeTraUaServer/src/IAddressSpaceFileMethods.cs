@@ -1,5 +1,5 @@
 /*
- * Implements the methods of AddressSpaceFileType: export a namespace into the file, synchronously;
+ * Handles the methods of AddressSpaceFileType: export a namespace into the file, synchronously;
  * each returns its status and hands its outputs back through out parameters. A handler for this
  * type handles FileType's methods too.
  */

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of AliasNameCategoryType: find aliases, asynchronously; each returns a
+ * Handles the methods of AliasNameCategoryType: find aliases, asynchronously; each returns a
  * task of its status, or of a result that carries the status and the outputs.
  */
 using System.Threading;

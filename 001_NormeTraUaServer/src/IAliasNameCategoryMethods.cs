@@ -1,5 +1,5 @@
 /*
- * Implements the methods of AliasNameCategoryType: find aliases, synchronously; each returns its
+ * Handles the methods of AliasNameCategoryType: find aliases, synchronously; each returns its
  * status and hands its outputs back through out parameters.
  */
 using NormeTra.UaBase;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of ConfigurationFileType: apply and confirm a configuration update,
+ * Handles the methods of ConfigurationFileType: apply and confirm a configuration update,
  * asynchronously; each returns a task of its status, or of a result that carries the status and the
  * outputs. A handler for this type handles FileType's methods too.
  */

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of ConfigurationFileType: apply and confirm a configuration update,
+ * Handles the methods of ConfigurationFileType: apply and confirm a configuration update,
  * synchronously; each returns its status and hands its outputs back through out parameters. A
  * handler for this type handles FileType's methods too.
  */

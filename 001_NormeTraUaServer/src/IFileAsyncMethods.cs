@@ -1,5 +1,5 @@
 /*
- * Implements the methods of FileType: open, close, read, write and position a file, asynchronously;
+ * Handles the methods of FileType: open, close, read, write and position a file, asynchronously;
  * each returns a task of its status, or of a result that carries the status and the outputs.
  */
 using System.Threading;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of FileType: open, close, read, write and position a file, synchronously;
+ * Handles the methods of FileType: open, close, read, write and position a file, synchronously;
  * each returns its status and hands its outputs back through out parameters.
  */
 using NormeTra.UaBase;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of LogObjectType: read log records, asynchronously; each returns a task of
+ * Handles the methods of LogObjectType: read log records, asynchronously; each returns a task of
  * its status, or of a result that carries the status and the outputs.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of LogObjectType: read log records, synchronously; each returns its status
+ * Handles the methods of LogObjectType: read log records, synchronously; each returns its status
  * and hands its outputs back through out parameters.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of PriorityMappingTableType: add and delete mapping entries,
+ * Handles the methods of PriorityMappingTableType: add and delete mapping entries,
  * asynchronously; each returns a task of its status, or of a result that carries the status and the
  * outputs.
  */

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of PriorityMappingTableType: add and delete mapping entries,
+ * Handles the methods of PriorityMappingTableType: add and delete mapping entries,
  * synchronously; each returns its status and hands its outputs back through out parameters.
  */
 using NormeTra.UaBase;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of ProvisionableDeviceType: request tickets and set registrar endpoints,
+ * Handles the methods of ProvisionableDeviceType: request tickets and set registrar endpoints,
  * asynchronously; each returns a task of its status, or of a result that carries the status and the
  * outputs.
  */

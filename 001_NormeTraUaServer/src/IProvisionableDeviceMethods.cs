@@ -1,5 +1,5 @@
 /*
- * Implements the methods of ProvisionableDeviceType: request tickets and set registrar endpoints,
+ * Handles the methods of ProvisionableDeviceType: request tickets and set registrar endpoints,
  * synchronously; each returns its status and hands its outputs back through out parameters.
  */
 using NormeTra.UaBase;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of PubSubKeyServiceType: hand out security groups and keys,
+ * Handles the methods of PubSubKeyServiceType: hand out security groups and keys,
  * asynchronously; each returns a task of its status, or of a result that carries the status and the
  * outputs.
  */

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of PubSubKeyServiceType: hand out security groups and keys, synchronously;
+ * Handles the methods of PubSubKeyServiceType: hand out security groups and keys, synchronously;
  * each returns its status and hands its outputs back through out parameters.
  */
 using NormeTra.UaBase;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of RoleSetType: add and remove roles, asynchronously; each returns a task
+ * Handles the methods of RoleSetType: add and remove roles, asynchronously; each returns a task
  * of its status, or of a result that carries the status and the outputs.
  */
 using System.Threading;

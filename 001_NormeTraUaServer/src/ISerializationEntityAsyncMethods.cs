@@ -1,5 +1,5 @@
 /*
- * Implements the methods of SerializationEntityType: configure the serialization, asynchronously;
+ * Handles the methods of SerializationEntityType: configure the serialization, asynchronously;
  * each returns a task of its status, or of a result that carries the status and the outputs.
  */
 using System.Threading;

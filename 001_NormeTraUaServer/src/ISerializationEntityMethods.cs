@@ -1,5 +1,5 @@
 /*
- * Implements the methods of SerializationEntityType: configure the serialization, synchronously;
+ * Handles the methods of SerializationEntityType: configure the serialization, synchronously;
  * each returns its status and hands its outputs back through out parameters.
  */
 using NormeTra.UaBase;

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of ServerConfigurationType: manage the server's certificates and apply
+ * Handles the methods of ServerConfigurationType: manage the server's certificates and apply
  * changes, asynchronously; each returns a task of its status, or of a result that carries the
  * status and the outputs.
  */

@@ -1,5 +1,5 @@
 /*
- * Implements the methods of ServerConfigurationType: manage the server's certificates and apply
+ * Handles the methods of ServerConfigurationType: manage the server's certificates and apply
  * changes, synchronously; each returns its status and hands its outputs back through out
  * parameters.
  */

@@ -59,9 +59,9 @@ namespace NormeTra.Tests
             SimpleAttributeOperand newVersion = Select("NewVersion");
             Assert.Equal(4u, audit.CreateEvent(Filter(newVersion), true).Get(newVersion).Value);
 
-            var offNormal = new ExclusiveLevelAlarmModel(new ExclusiveLevelAlarmModel { Severity = 900 });
+            var exclusive = new ExclusiveLevelAlarmModel(new ExclusiveLevelAlarmModel { Severity = 900 });
             SimpleAttributeOperand level = Select("Severity");
-            Assert.Equal((ushort)0, offNormal.CreateEvent(Filter(level), true).Get(level).Value);
+            Assert.Equal((ushort)0, exclusive.CreateEvent(Filter(level), true).Get(level).Value);
         }
 
         [Fact]
