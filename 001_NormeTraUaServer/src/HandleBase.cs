@@ -1,6 +1,5 @@
 /*
- * The base of the handles to a node: the node, the node manager that owns it and the user access
- * manager that checks access to it.
+ * The base of the handles to a node: the node and the node manager that owns it.
  */
 using NormeTra.UaBase;
 
@@ -12,13 +11,10 @@ namespace NormeTra.UaServer
         {
             NodeId = nodeId;
             NodeManager = nodeManager;
-            UserAccessManager = userAccessManager;
         }
 
         public NodeId NodeId { get; }
 
         public INodeManager NodeManager { get; }
-
-        public IUserAccessManager UserAccessManager { get; }
     }
 }
