@@ -15,7 +15,7 @@ namespace NormeTra.UaBase
     {
         public static readonly AbsoluteName[] EmptyArray = Array.Empty<AbsoluteName>();
 
-        public AbsoluteName(string namespaceUri, string name)
+        public AbsoluteName(string name, string namespaceUri)
         {
             NamespaceUri = namespaceUri;
             Name = name;

@@ -190,9 +190,7 @@ namespace NormeTra.UaServer
             // set fields.
 
             Set("EventId", EventId);
-            // The EventType field takes the source node's type definition, while the EventType
-            // property set above takes the eventType argument.
-            Set("EventType", sourceNode.TypeDefinitionId);
+            Set("EventType", EventType);
             Set("SourceNode", SourceNode);
             // The source name is the name part of the node's browse name, without its namespace
             // index.

@@ -64,7 +64,7 @@ namespace NormeTra.Tests
 
             Assert.Equal(node.NodeId, e.SourceNode);
             Assert.Equal(ObjectTypeIds.BaseEventType, e.EventType);
-            Assert.Equal(node.TypeDefinitionId, e.Get("EventType").Value);
+            Assert.Equal(ObjectTypeIds.BaseEventType, e.Get("EventType").Value);
             Assert.Equal("Pump", e.Get("SourceName").Value);
             Assert.Equal(AccessRestrictionType.SessionRequired, e.AccessRestriction);
             Assert.Equal(PermissionType.Browse, e.RolePermissions.GetPermissions(ObjectIds.WellKnownRole_Observer));
@@ -105,7 +105,7 @@ namespace NormeTra.Tests
 
             Assert.Equal("A/1:B", e.ToPath(new QualifiedName("A"), null, new QualifiedName("B", 1)));
             Assert.Equal("Status/Id", e.ToPath("", "Status", null, "Id"));
-            Assert.Equal("A/1:B", e.ToPath(new AbsoluteName(Namespaces.OpcUa, "A"), new AbsoluteName("urn:plant", "B")));
+            Assert.Equal("A/1:B", e.ToPath(new AbsoluteName("A", Namespaces.OpcUa), new AbsoluteName("B", "urn:plant")));
             Assert.Equal(string.Empty, e.ToPath(new QualifiedName[0]));
         }
     }

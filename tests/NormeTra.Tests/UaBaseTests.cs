@@ -43,7 +43,7 @@ namespace NormeTra.Tests
             Assert.True(QualifiedName.IsNull(new QualifiedName("")));
             Assert.Equal(
                 "EnabledState/1:Id",
-                AbsoluteName.ToString(new[] { new AbsoluteName(Namespaces.OpcUa, "EnabledState"), null, new AbsoluteName("urn:plant", "Id") }, table));
+                AbsoluteName.ToString(new[] { new AbsoluteName("EnabledState", Namespaces.OpcUa), null, new AbsoluteName("Id", "urn:plant") }, table));
         }
 
         [Fact]
