@@ -190,8 +190,8 @@ namespace NormeTra.UaServer
                     }
 
                     // The event-source property is read once, here; a condition model value
-                    // becomes a condition description without nodes of its own, and any other
-                    // value is scanned for attributed events.
+                    // becomes a condition description without nodes of its own, any other
+                    // value is scanned for attributed events, and a null value has none.
                     var eventObject = property.GetValue(m_instance, s_emptyObjectArray);
                     if (eventObject is ConditionModel condition)
                     {
@@ -202,7 +202,7 @@ namespace NormeTra.UaServer
                     // Events of the source object are walked most-derived first with name
                     // duplicates removed, and their descriptions subscribe on the source object,
                     // not on this one.
-                    foreach (var eventInfo in this.GetEvents(eventObject.GetType()))
+                    foreach (var eventInfo in this.GetEvents(eventObject?.GetType()))
                     {
                         if (PlatformUtils.GetCustomAttributes<UaEventAttribute>(eventInfo, true).FirstOrDefault() == null)
                         {

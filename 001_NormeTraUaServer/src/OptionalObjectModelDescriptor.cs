@@ -20,7 +20,7 @@ namespace NormeTra.UaServer
         private readonly bool m_isNotifier;
 
         public AbsoluteName[] Path { get; }
-        public bool IsNotifier => false;
+        public bool IsNotifier => m_isNotifier;
 
         public OptionalObjectModelDescriptor(object model, PropertyInfo property, ExpandedNodeId typeDefinition, AbsoluteName[] name, bool isNotifier)
         {

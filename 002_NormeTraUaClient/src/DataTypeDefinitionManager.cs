@@ -106,9 +106,10 @@ namespace NormeTra.UaClient
             {
                 // InitializeDictionary sets this flag and it stays set until the first
                 // non-built-in type is added. With only the built-in types present, nothing is
-                // there to remap.
+                // there to remap, but the kept table follows the session's for later mappings.
                 if (this.m_cacheIsClear)
                 {
+                    this.m_namespaceUris = this.Session.NamespaceUris;
                     return; // Cache was cleared. Wait for Connected event.
                 }
 
@@ -530,8 +531,8 @@ namespace NormeTra.UaClient
                     throw new ArgumentNullException(nameof(dataTypeId));
                 }
 
-                // Works without locking the semaphore, because typeDictionary is just read
-                if (this.m_dataTypes.TryGetValue(dataTypeId, out var dataType))
+                // Works without locking the semaphore; TryGetDataType takes the dictionary lock
+                if (this.TryGetDataType(dataTypeId, out var dataType))
                 {
                     if (TraceClientModuleInfo.IncludeData)
                     {
@@ -567,7 +568,7 @@ namespace NormeTra.UaClient
         private async Task<GenericStructuredDataTypeDefinition> GetStructureDefinitionFromDataTypeIdInternalAsync(NodeId dataTypeId)
         {
             // Return Cache if DataType is in the cache
-            if (this.m_dataTypes.TryGetValue(dataTypeId, out var dataType))
+            if (this.TryGetDataType(dataTypeId, out var dataType))
             {
                 if (TraceClientModuleInfo.IncludeData)
                 {
@@ -1751,7 +1752,7 @@ namespace NormeTra.UaClient
                             if (field.ValueRank == ValueRanks.Scalar) // Scalar
                             {
                                 var extensionObject = geu[field.Name].ToExtensionObject();
-                                if (extensionObject.Encoding == ExtensionObjectEncoding.Binary)
+                                if (extensionObject != null && extensionObject.Encoding == ExtensionObjectEncoding.Binary)
                                 {
                                     // Decode subtypes
                                     var encodeableObject = await this.ParseValueInternalAsync(extensionObject).ConfigureAwait(false);
