@@ -72,23 +72,21 @@ namespace NormeTra.UaServer
 			List<StatusCode> inputArgumentResults,
 			List<Variant> outputArguments)
 		{
-			IAddressSpaceFileMethods pDispatch = this.FileMethods as IAddressSpaceFileMethods;
+			IAddressSpaceFileMethods methods = this.FileMethods as IAddressSpaceFileMethods;
 			
-			if (pDispatch == null)
+			if (methods == null)
 			{
-				pDispatch = this as IAddressSpaceFileMethods;
+				methods = this as IAddressSpaceFileMethods;
 			}
 
-			if (pDispatch == null)
+			if (methods == null)
 			{
 				return StatusCodes.BadUserAccessDenied;
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.AddressSpaceFileType_ExportNamespace)
 			{
-				StatusCode __result = pDispatch.ExportNamespace(context, this);
-
-				return __result;
+				return methods.ExportNamespace(context, this);
 			}
 
 			return base.DispatchMethod(context, methodHandle, inputArguments, inputArgumentResults, outputArguments);
@@ -102,19 +100,19 @@ namespace NormeTra.UaServer
 			MethodHandle methodHandle,
 			IList<Variant> inputArguments)
 		{
-			IAddressSpaceFileAsyncMethods pDispatch = this.FileAsyncMethods as IAddressSpaceFileAsyncMethods ?? this as IAddressSpaceFileAsyncMethods;
+			IAddressSpaceFileAsyncMethods methods = this.FileAsyncMethods as IAddressSpaceFileAsyncMethods ?? this as IAddressSpaceFileAsyncMethods;
 			StatusCodeCollection inputArgumentResults = new StatusCodeCollection();
 			VariantCollection outputArguments = new VariantCollection();
 
-			StatusCode __result = StatusCodes.BadNotImplemented;
+			StatusCode error = StatusCodes.BadNotImplemented;
 
-			if (pDispatch == null)
+			if (methods == null)
 			{
-				__result = StatusCodes.BadNotImplemented;
+				error = StatusCodes.BadNotImplemented;
 			}
 			else if (methodHandle.MethodDeclarationId == MethodIds.AddressSpaceFileType_ExportNamespace)
 			{
-				__result = await pDispatch.ExportNamespaceAsync(
+				error = await methods.ExportNamespaceAsync(
 					context,
 					this,
 					context.CancellationToken).ConfigureAwait(false);
@@ -124,7 +122,7 @@ namespace NormeTra.UaServer
 				return await base.DispatchMethodAsync(context, methodHandle, inputArguments).ConfigureAwait(false);
 			}
 
-			return new CallMethodResult() { StatusCode = __result, InputArgumentResults = inputArgumentResults, OutputArguments = outputArguments };
+			return new CallMethodResult() { StatusCode = error, InputArgumentResults = inputArgumentResults, OutputArguments = outputArguments };
 		}
 		#endregion
 	}
@@ -282,25 +280,25 @@ namespace NormeTra.UaServer
 			List<StatusCode> inputArgumentResults,
 			List<Variant> outputArguments)
 		{
-			IConfigurationFileMethods pDispatch = this.FileMethods as IConfigurationFileMethods;
+			IConfigurationFileMethods methods = this.FileMethods as IConfigurationFileMethods;
 			
-			if (pDispatch == null)
+			if (methods == null)
 			{
-				pDispatch = this as IConfigurationFileMethods;
+				methods = this as IConfigurationFileMethods;
 			}
 
-			if (pDispatch == null)
+			if (methods == null)
 			{
 				return StatusCodes.BadUserAccessDenied;
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ConfigurationFileType_CloseAndUpdate)
 			{
-				StatusCode[] updateResults_ = null;
-				uint newVersion_ = default(uint);
-				Uuid updateId_ = default(Uuid);
+				StatusCode[] updateResults = null;
+				uint newVersion = default(uint);
+				Uuid updateId = default(Uuid);
 
-				StatusCode __result = pDispatch.CloseAndUpdate(
+				StatusCode error = methods.CloseAndUpdate(
 					context,
 					this,
 					inputArguments[0].ToUInt32(),
@@ -308,29 +306,27 @@ namespace NormeTra.UaServer
 					inputArguments[2].GetValue<ConfigurationUpdateTargetType[]>(null),
 					inputArguments[3].ToDouble(),
 					inputArguments[4].ToDouble(),
-					out updateResults_,
-					out newVersion_,
-					out updateId_);
+					out updateResults,
+					out newVersion,
+					out updateId);
 
-				if (!__result.IsBad())
+				if (!error.IsBad())
 				{
-					outputArguments[0] = new Variant((IEnumerable<StatusCode>)updateResults_);
-					outputArguments[1] = new Variant(newVersion_);
-					outputArguments[2] = new Variant(updateId_);
+					outputArguments[0] = new Variant((IEnumerable<StatusCode>)updateResults);
+					outputArguments[1] = new Variant(newVersion);
+					outputArguments[2] = new Variant(updateId);
 				}
 
 
-				return __result;
+				return error;
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ConfigurationFileType_ConfirmUpdate)
 			{
-				StatusCode __result = pDispatch.ConfirmUpdate(
+				return methods.ConfirmUpdate(
 					context,
 					this,
 					inputArguments[0].ToGuid());
-
-				return __result;
 			}
 
 			return base.DispatchMethod(context, methodHandle, inputArguments, inputArgumentResults, outputArguments);
@@ -344,19 +340,19 @@ namespace NormeTra.UaServer
 			MethodHandle methodHandle,
 			IList<Variant> inputArguments)
 		{
-			IConfigurationFileAsyncMethods pDispatch = this.FileAsyncMethods as IConfigurationFileAsyncMethods ?? this as IConfigurationFileAsyncMethods;
+			IConfigurationFileAsyncMethods methods = this.FileAsyncMethods as IConfigurationFileAsyncMethods ?? this as IConfigurationFileAsyncMethods;
 			StatusCodeCollection inputArgumentResults = new StatusCodeCollection();
 			VariantCollection outputArguments = new VariantCollection();
 
-			StatusCode __result = StatusCodes.BadNotImplemented;
+			StatusCode error = StatusCodes.BadNotImplemented;
 
-			if (pDispatch == null)
+			if (methods == null)
 			{
-				__result = StatusCodes.BadNotImplemented;
+				error = StatusCodes.BadNotImplemented;
 			}
 			else if (methodHandle.MethodDeclarationId == MethodIds.ConfigurationFileType_CloseAndUpdate)
 			{
-				var resultCloseAndUpdateAsync = await pDispatch.CloseAndUpdateAsync(
+				var resultCloseAndUpdateAsync = await methods.CloseAndUpdateAsync(
 					context,
 					this,
 					inputArguments[0].ToUInt32(),
@@ -366,9 +362,9 @@ namespace NormeTra.UaServer
 					inputArguments[4].ToDouble(),
 					context.CancellationToken).ConfigureAwait(false);
 
-				__result = resultCloseAndUpdateAsync.StatusCode;
+				error = resultCloseAndUpdateAsync.StatusCode;
 
-				if (__result.IsGood())
+				if (error.IsGood())
 				{
 					outputArguments.Add(new Variant((IEnumerable<StatusCode>)resultCloseAndUpdateAsync.UpdateResults));
 					outputArguments.Add(new Variant(resultCloseAndUpdateAsync.NewVersion));
@@ -378,7 +374,7 @@ namespace NormeTra.UaServer
 			}
 			else if (methodHandle.MethodDeclarationId == MethodIds.ConfigurationFileType_ConfirmUpdate)
 			{
-				__result = await pDispatch.ConfirmUpdateAsync(
+				error = await methods.ConfirmUpdateAsync(
 					context,
 					this,
 					inputArguments[0].ToGuid(),
@@ -389,7 +385,7 @@ namespace NormeTra.UaServer
 				return await base.DispatchMethodAsync(context, methodHandle, inputArguments).ConfigureAwait(false);
 			}
 
-			return new CallMethodResult() { StatusCode = __result, InputArgumentResults = inputArgumentResults, OutputArguments = outputArguments };
+			return new CallMethodResult() { StatusCode = error, InputArgumentResults = inputArgumentResults, OutputArguments = outputArguments };
 		}
 		#endregion
 		#region CloseAndUpdate AsyncResult Class
@@ -802,36 +798,36 @@ namespace NormeTra.UaServer
 			List<StatusCode> inputArgumentResults,
 			List<Variant> outputArguments)
 		{
-			IAliasNameCategoryMethods pDispatch = this.AliasNameCategoryMethods;
+			IAliasNameCategoryMethods methods = this.AliasNameCategoryMethods;
 			
-			if (pDispatch == null)
+			if (methods == null)
 			{
-				pDispatch = this as IAliasNameCategoryMethods;
+				methods = this as IAliasNameCategoryMethods;
 			}
 
-			if (pDispatch == null)
+			if (methods == null)
 			{
 				return StatusCodes.BadUserAccessDenied;
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.AliasNameCategoryType_FindAlias)
 			{
-				AliasNameDataType[] aliasNodeList_ = null;
+				AliasNameDataType[] aliasNodeList = null;
 
-				StatusCode __result = pDispatch.FindAlias(
+				StatusCode error = methods.FindAlias(
 					context,
 					this,
 					(inputArguments[0].IsNull) ? null : inputArguments[0].ToString(),
 					inputArguments[1].ToNodeId(),
-					out aliasNodeList_);
+					out aliasNodeList);
 
-				if (!__result.IsBad())
+				if (!error.IsBad())
 				{
-					outputArguments[0] = new Variant(aliasNodeList_);
+					outputArguments[0] = new Variant(aliasNodeList);
 				}
 
 
-				return __result;
+				return error;
 			}
 
 			return StatusCodes.BadMethodInvalid;
@@ -857,28 +853,28 @@ namespace NormeTra.UaServer
 			MethodHandle methodHandle,
 			IList<Variant> inputArguments)
 		{
-			IAliasNameCategoryAsyncMethods pDispatch = this.AliasNameCategoryAsyncMethods ?? this as IAliasNameCategoryAsyncMethods;
+			IAliasNameCategoryAsyncMethods methods = this.AliasNameCategoryAsyncMethods ?? this as IAliasNameCategoryAsyncMethods;
 			StatusCodeCollection inputArgumentResults = new StatusCodeCollection();
 			VariantCollection outputArguments = new VariantCollection();
 
-			StatusCode __result = StatusCodes.BadNotImplemented;
+			StatusCode error = StatusCodes.BadNotImplemented;
 
-			if (pDispatch == null)
+			if (methods == null)
 			{
-				__result = StatusCodes.BadNotImplemented;
+				error = StatusCodes.BadNotImplemented;
 			}
 			else if (methodHandle.MethodDeclarationId == MethodIds.AliasNameCategoryType_FindAlias)
 			{
-				var resultFindAliasAsync = await pDispatch.FindAliasAsync(
+				var resultFindAliasAsync = await methods.FindAliasAsync(
 					context,
 					this,
 					(inputArguments[0].IsNull) ? null : inputArguments[0].ToString(),
 					inputArguments[1].ToNodeId(),
 					context.CancellationToken).ConfigureAwait(false);
 
-				__result = resultFindAliasAsync.StatusCode;
+				error = resultFindAliasAsync.StatusCode;
 
-				if (__result.IsGood())
+				if (error.IsGood())
 				{
 					outputArguments.Add(new Variant(resultFindAliasAsync.AliasNodeList));
 				}
@@ -886,10 +882,10 @@ namespace NormeTra.UaServer
 			}
 			else
 			{
-				__result = StatusCodes.BadMethodInvalid;
+				error = StatusCodes.BadMethodInvalid;
 			}
 
-			return new CallMethodResult() { StatusCode = __result, InputArgumentResults = inputArgumentResults, OutputArguments = outputArguments };
+			return new CallMethodResult() { StatusCode = error, InputArgumentResults = inputArgumentResults, OutputArguments = outputArguments };
 		}
 		#endregion
 		#region FindAlias AsyncResult Class

@@ -131,8 +131,8 @@ namespace NormeTra.UaServer
 				StatusCode error  = methods.AddPriorityMappingEntry(
 					context,
 					this,
-					inputArguments[0].IsNull ? (string)null : inputArguments[0].ToString(),
-					inputArguments[1].IsNull ? (string)null : inputArguments[1].ToString(),
+					inputArguments[0].IsNull ? null : inputArguments[0].ToString(),
+					inputArguments[1].IsNull ? null : inputArguments[1].ToString(),
 					inputArguments[2].ToByte(),
 					inputArguments[3].ToUInt32());
 
@@ -146,8 +146,8 @@ namespace NormeTra.UaServer
 				StatusCode error  = methods.DeletePriorityMappingEntry(
 					context,
 					this,
-					inputArguments[0].IsNull ? (string)null : inputArguments[0].ToString(),
-					inputArguments[1].IsNull ? (string)null : inputArguments[1].ToString());
+					inputArguments[0].IsNull ? null : inputArguments[0].ToString(),
+					inputArguments[1].IsNull ? null : inputArguments[1].ToString());
 
 				// return status.
 				return error;
@@ -189,8 +189,8 @@ namespace NormeTra.UaServer
 				error = await methods.AddPriorityMappingEntryAsync(
 					context,
 					this,
-					inputArguments[0].IsNull ? (string)null : inputArguments[0].ToString(),
-					inputArguments[1].IsNull ? (string)null : inputArguments[1].ToString(),
+					inputArguments[0].IsNull ? null : inputArguments[0].ToString(),
+					inputArguments[1].IsNull ? null : inputArguments[1].ToString(),
 					inputArguments[2].ToByte(),
 					inputArguments[3].ToUInt32(),
 					context.CancellationToken)
@@ -205,8 +205,8 @@ namespace NormeTra.UaServer
 				error = await methods.DeletePriorityMappingEntryAsync(
 					context,
 					this,
-					inputArguments[0].IsNull ? (string)null : inputArguments[0].ToString(),
-					inputArguments[1].IsNull ? (string)null : inputArguments[1].ToString(),
+					inputArguments[0].IsNull ? null : inputArguments[0].ToString(),
+					inputArguments[1].IsNull ? null : inputArguments[1].ToString(),
 					context.CancellationToken)
 					.ConfigureAwait(false);
 

@@ -125,16 +125,16 @@ namespace NormeTra.UaServer
 			{
 				NodeId outSecurityGroupNodeId;
 				// A null Variant input becomes a null group id rather than a text form. The
-				// returned status, whatever its name, is the call's overall result.
-				StatusCode outSecurityGroupNodeId_statusCode = instance.GetSecurityGroup(context, this, inputArguments[0].IsNull ? null : inputArguments[0].ToString(), out outSecurityGroupNodeId);
+				// returned status is the call's overall result.
+				StatusCode statusCode = instance.GetSecurityGroup(context, this, inputArguments[0].IsNull ? null : inputArguments[0].ToString(), out outSecurityGroupNodeId);
 				// Outputs are written unless the status is Bad, so Good and Uncertain results both
 				// return the node id. The write uses the indexer, so outputArguments must already
 				// hold a slot at index 0.
-				if (!outSecurityGroupNodeId_statusCode.IsBad())
+				if (!statusCode.IsBad())
 				{
 					outputArguments[0] = new Variant(outSecurityGroupNodeId);
 				}
-				return outSecurityGroupNodeId_statusCode;
+				return statusCode;
 			}
 
 			// GetSecurityKeys
@@ -148,8 +148,8 @@ namespace NormeTra.UaServer
 				// Inputs are positional: index 0 is the group id (a null Variant gives null), and
 				// indexes 1 and 2 are converted to uint. The handler must assign all five out
 				// values.
-				StatusCode outSecurityPolicyUri_statusCode = instance.GetSecurityKeys(context, this, inputArguments[0].IsNull ? null : inputArguments[0].ToString(), inputArguments[1].ToUInt32(), inputArguments[2].ToUInt32(), out outSecurityPolicyUri, out outFirstTokenId, out outKeys, out outTimeToNextKey, out outKeyLifetime);
-				if (!outSecurityPolicyUri_statusCode.IsBad())
+				StatusCode statusCode = instance.GetSecurityKeys(context, this, inputArguments[0].IsNull ? null : inputArguments[0].ToString(), inputArguments[1].ToUInt32(), inputArguments[2].ToUInt32(), out outSecurityPolicyUri, out outFirstTokenId, out outKeys, out outTimeToNextKey, out outKeyLifetime);
+				if (!statusCode.IsBad())
 				{
 					// Five pre-sized slots are written in the order policy URI, first token id,
 					// keys, time to next key, key lifetime; callers reading them by position
@@ -162,7 +162,7 @@ namespace NormeTra.UaServer
 					outputArguments[3] = new Variant(outTimeToNextKey);
 					outputArguments[4] = new Variant(outKeyLifetime);
 				}
-				return outSecurityPolicyUri_statusCode;
+				return statusCode;
 			}
 			// Any other declaration id yields BadMethodInvalid without touching the outputs.
 			return StatusCodes.BadMethodInvalid;

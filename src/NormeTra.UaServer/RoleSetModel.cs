@@ -90,12 +90,12 @@ namespace NormeTra.UaServer
 				// Both inputs are strings taken by position, each null Variant mapped to a null
 				// string. The node id is written unless the status is Bad, into a slot that
 				// outputArguments must already have.
-				StatusCode outRoleNodeId_statusCode = instance.AddRole(context, this, inputArguments[0].IsNull ? null : inputArguments[0].ToString(), inputArguments[1].IsNull ? null : inputArguments[1].ToString(), out outRoleNodeId);
-				if (!outRoleNodeId_statusCode.IsBad())
+				StatusCode statusCode = instance.AddRole(context, this, inputArguments[0].IsNull ? null : inputArguments[0].ToString(), inputArguments[1].IsNull ? null : inputArguments[1].ToString(), out outRoleNodeId);
+				if (!statusCode.IsBad())
 				{
 					outputArguments[0] = new Variant(outRoleNodeId);
 				}
-				return outRoleNodeId_statusCode;
+				return statusCode;
 			}
 
 			// RemoveRole
@@ -103,8 +103,7 @@ namespace NormeTra.UaServer
 			{
 				// RemoveRole takes the role's node id from the first input and has no outputs, so
 				// its status is returned unchanged.
-				StatusCode RemoveRoleStatus = instance.RemoveRole(context, this, inputArguments[0].ToNodeId());
-				return RemoveRoleStatus;
+				return instance.RemoveRole(context, this, inputArguments[0].ToNodeId());
 			}
 			return StatusCodes.BadMethodInvalid;
 		}

@@ -319,17 +319,17 @@ namespace NormeTra.UaServer
 				int[] outResults;
 				// The first input is read as a KeyValuePair[], with the typed null argument giving
 				// GetValue its target type; the handler's int array comes back through outResults.
-				StatusCode outResults_statusCode = instance.ConfigureSerialization(context, this, inputArguments[0].GetValue((KeyValuePair[])null), out outResults);
+				StatusCode statusCode = instance.ConfigureSerialization(context, this, inputArguments[0].GetValue((KeyValuePair[])null), out outResults);
 				// Outputs are written unless the status is Bad, so an Uncertain result still
 				// returns the array; the indexer requires outputArguments to be pre-sized with one
 				// slot.
-				if (!outResults_statusCode.IsBad())
+				if (!statusCode.IsBad())
 				{
 					// The cast to IEnumerable<int> decides which Variant constructor overload gets
 					// the array.
 					outputArguments[0] = new Variant((IEnumerable<int>)outResults);
 				}
-				return outResults_statusCode;
+				return statusCode;
 			}
 			return StatusCodes.BadMethodInvalid;
 		}

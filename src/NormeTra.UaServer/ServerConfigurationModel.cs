@@ -248,13 +248,13 @@ namespace NormeTra.UaServer
 			List<StatusCode> inputArgumentResults,
 			List<Variant> outputArguments)
 		{
-			IServerConfigurationMethods iserverconfigurationmethods = ServerConfigurationMethods;
+			IServerConfigurationMethods methods = ServerConfigurationMethods;
 			
-			if (iserverconfigurationmethods == null)
+			if (methods == null)
 			{
-				iserverconfigurationmethods = this as IServerConfigurationMethods;
+				methods = this as IServerConfigurationMethods;
 				
-				if (iserverconfigurationmethods == null)
+				if (methods == null)
 				{
 					return StatusCodes.BadUserAccessDenied;
 				}
@@ -262,22 +262,18 @@ namespace NormeTra.UaServer
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_ApplyChanges)
 			{
-				StatusCode result = iserverconfigurationmethods.ApplyChanges(context, this);
-
-				return result;
+				return methods.ApplyChanges(context, this);
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_CancelChanges)
 			{
-				StatusCode result = iserverconfigurationmethods.CancelChanges(context, this);
-
-				return result;
+				return methods.CancelChanges(context, this);
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_CreateSelfSignedCertificate)
 			{
 				byte[] certificate;
-				StatusCode result = iserverconfigurationmethods.CreateSelfSignedCertificate(
+				StatusCode result = methods.CreateSelfSignedCertificate(
 					context,
 					this,
 					inputArguments[0].ToNodeId(),
@@ -300,7 +296,7 @@ namespace NormeTra.UaServer
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_CreateSigningRequest)
 			{
 				byte[] certificateRequest;
-				StatusCode result = iserverconfigurationmethods.CreateSigningRequest(
+				StatusCode result = methods.CreateSigningRequest(
 					context,
 					this,
 					inputArguments[0].ToNodeId(),
@@ -320,20 +316,18 @@ namespace NormeTra.UaServer
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_DeleteCertificate)
 			{
-				StatusCode result = iserverconfigurationmethods.DeleteCertificate(
+				return methods.DeleteCertificate(
 					context,
 					this,
 					inputArguments[0].ToNodeId(),
 					inputArguments[1].ToNodeId());
-
-				return result;
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_GetCertificates)
 			{
 				NodeId[] certificateTypeIds;
 				byte[][] certificates;
-				StatusCode result = iserverconfigurationmethods.GetCertificates(
+				StatusCode result = methods.GetCertificates(
 					context,
 					this,
 					inputArguments[0].ToNodeId(),
@@ -352,7 +346,7 @@ namespace NormeTra.UaServer
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_GetRejectedList)
 			{
 				byte[][] certificates;
-				StatusCode result = iserverconfigurationmethods.GetRejectedList(context, this, out certificates);
+				StatusCode result = methods.GetRejectedList(context, this, out certificates);
 
 				if (!result.IsBad())
 				{
@@ -364,15 +358,13 @@ namespace NormeTra.UaServer
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_ResetToServerDefaults)
 			{
-				StatusCode result = iserverconfigurationmethods.ResetToServerDefaults(context, this);
-
-				return result;
+				return methods.ResetToServerDefaults(context, this);
 			}
 
 			if (methodHandle.MethodDeclarationId == MethodIds.ServerConfigurationType_UpdateCertificate)
 			{
 				bool applyChangesRequired;
-				StatusCode result = iserverconfigurationmethods.UpdateCertificate(
+				StatusCode result = methods.UpdateCertificate(
 					context,
 					this,
 					inputArguments[0].ToNodeId(),
@@ -547,13 +539,11 @@ namespace NormeTra.UaServer
 				error = StatusCodes.BadMethodInvalid;
 			}
 
-			var result2 = new CallMethodResult {
+			return new CallMethodResult {
 				StatusCode = error,
 				InputArgumentResults = inputArgumentResults,
 				OutputArguments = outputArguments
 			};
-
-			return result2;
 		}
 
 		/// <summary>
