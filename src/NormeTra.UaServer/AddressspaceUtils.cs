@@ -51,11 +51,11 @@ namespace NormeTra.UaServer
             bd.IncludeSubtypes = true;
             bd.NodeClassMask = (uint)NodeClass.Method;
             bd.BrowseDirection = BrowseDirection.Forward;
-            foreach(ReferenceDescription methodBd in client.Browse(context, null, bd))
+            foreach(ReferenceDescription methodReference in client.Browse(context, null, bd))
             {
                 // A name already collected from a subtype hides a same-named supertype method, but
                 // only if the subtype's method passed the modelling-rule check below.
-                if(references.Contains(methodBd.BrowseName))
+                if(references.Contains(methodReference.BrowseName))
                 {
                     continue;
                 }
@@ -63,7 +63,7 @@ namespace NormeTra.UaServer
                 List<ReferenceDescription> methodModellingRule = server.InternalClient.Browse(
                     server.DefaultRequestContext, 
                     null, 
-                    new BrowseDescription { NodeId = (NodeId)methodBd.NodeId, ReferenceTypeId = ReferenceTypeIds.HasModellingRule, BrowseDirection = BrowseDirection.Forward });
+                    new BrowseDescription { NodeId = (NodeId)methodReference.NodeId, ReferenceTypeId = ReferenceTypeIds.HasModellingRule, BrowseDirection = BrowseDirection.Forward });
 
                 // Methods with no modelling rule, or with more than one, are not treated as
                 // instance members and are skipped.
@@ -77,7 +77,7 @@ namespace NormeTra.UaServer
                 // Any other modelling-rule target leaves the method out of the result.
                 if(modellingRuleNodeId == ObjectIds.ModellingRule_Mandatory || modellingRuleNodeId == ObjectIds.ModellingRule_Optional)
                 {
-                    references.Add(methodBd.BrowseName);
+                    references.Add(methodReference.BrowseName);
                 }
             }
             // recursive call to get super type
@@ -119,11 +119,11 @@ namespace NormeTra.UaServer
             bd.IncludeSubtypes = true;
             bd.NodeClassMask = (uint)NodeClass.Method;
             bd.BrowseDirection = BrowseDirection.Forward;
-            foreach (ReferenceDescription methodBd in client.Browse(context, null, bd))
+            foreach (ReferenceDescription methodReference in client.Browse(context, null, bd))
             {
                 // Non-matching names are skipped before the extra modelling-rule browse, so only
                 // candidates cost a second round trip.
-                if(methodBd.BrowseName != methodName)
+                if(methodReference.BrowseName != methodName)
                 {
                     continue;
                 }
@@ -131,7 +131,7 @@ namespace NormeTra.UaServer
                 List<ReferenceDescription> methodModellingRule = server.InternalClient.Browse(
                     server.DefaultRequestContext,
                     null,
-                    new BrowseDescription { NodeId = (NodeId)methodBd.NodeId, ReferenceTypeId = ReferenceTypeIds.HasModellingRule, BrowseDirection = BrowseDirection.Forward });
+                    new BrowseDescription { NodeId = (NodeId)methodReference.NodeId, ReferenceTypeId = ReferenceTypeIds.HasModellingRule, BrowseDirection = BrowseDirection.Forward });
 
                 if (methodModellingRule.Count != 1)
                 {
@@ -188,11 +188,11 @@ namespace NormeTra.UaServer
             bd.IncludeSubtypes = true;
             bd.NodeClassMask = (uint)NodeClass.Method;
             bd.BrowseDirection = BrowseDirection.Forward;
-            foreach (ReferenceDescription methodBd in client.Browse(context, null, bd))
+            foreach (ReferenceDescription methodReference in client.Browse(context, null, bd))
             {
                 // The reference target is cast to a NodeId before comparing, so only a reference
                 // whose target is this exact node matches.
-                if (!((NodeId)methodBd.NodeId == methodId))
+                if (!((NodeId)methodReference.NodeId == methodId))
                 {
                     continue;
                 }
@@ -200,7 +200,7 @@ namespace NormeTra.UaServer
                 List<ReferenceDescription> methodModellingRule = server.InternalClient.Browse(
                     server.DefaultRequestContext,
                     null,
-                    new BrowseDescription { NodeId = (NodeId)methodBd.NodeId, ReferenceTypeId = ReferenceTypeIds.HasModellingRule, BrowseDirection = BrowseDirection.Forward });
+                    new BrowseDescription { NodeId = (NodeId)methodReference.NodeId, ReferenceTypeId = ReferenceTypeIds.HasModellingRule, BrowseDirection = BrowseDirection.Forward });
 
                 if (methodModellingRule.Count != 1)
                 {

@@ -75,7 +75,7 @@ namespace NormeTra.UaServer
         /// Bound to the node's NodeId attribute rather than to a child variable; UpdateEvent
         /// publishes it under the handle created with a null browse path.
         /// </summary>
-        [UaInstanceDeclaration(AttributeId = (Attributes.NodeId), IsAttribute = (true))]
+        [UaInstanceDeclaration(AttributeId = Attributes.NodeId, IsAttribute = true)]
         public NodeId NodeId { get; set; }
         #endregion
 

@@ -225,24 +225,24 @@ namespace NormeTra.UaServer
                 }
 
                 // conditions
-                if (m_instance is ICondition condition2)
+                if (m_instance is ICondition instanceCondition)
                 {
                     // Unlike condition-model properties above, an object that is itself a
                     // condition is described as having nodes in the address space.
-                    yield return new ConditionModelDescriptor(condition2, AbsoluteName.EmptyArray, true);
+                    yield return new ConditionModelDescriptor(instanceCondition, AbsoluteName.EmptyArray, true);
                 }
 
                 // asynchronous method dispatchers
-                if (m_instance is IAsyncMethodDispatcher methodDispatcher)
+                if (m_instance is IAsyncMethodDispatcher asyncMethodDispatcher)
                 {
                     // The asynchronous dispatcher takes precedence, so an object implementing both
                     // interfaces yields only the asynchronous methods description.
-                    yield return new AsyncMethodsModelDescriptor(methodDispatcher, AbsoluteName.EmptyArray);
+                    yield return new AsyncMethodsModelDescriptor(asyncMethodDispatcher, AbsoluteName.EmptyArray);
                 }
                 // methods
-                else if (m_instance is IMethodDispatcher nmethodDispatcher)
+                else if (m_instance is IMethodDispatcher methodDispatcher)
                 {
-                    yield return new MethodsModelDescriptor(nmethodDispatcher, AbsoluteName.EmptyArray);
+                    yield return new MethodsModelDescriptor(methodDispatcher, AbsoluteName.EmptyArray);
                 }
             }
         }
@@ -310,9 +310,7 @@ namespace NormeTra.UaServer
         {
             var baseNames = new HashSet<string>();
 
-            var objType = typeof(object);
-
-            while (type != null || type == objType)
+            while (type != null)
             {
                 foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
@@ -334,9 +332,7 @@ namespace NormeTra.UaServer
         {
             var baseNames = new HashSet<string>();
 
-            var objType = typeof(object);
-
-            while (type != null || type == objType)
+            while (type != null)
             {
                 foreach (var eventInfo in type.GetEvents(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {

@@ -42,9 +42,9 @@ namespace NormeTra.UaServer
 
         public IDisposable SubscribeTargetsChanged(Action<object> onNext)
         {
-            return m_instance is INotifyPropertyChanged incc
+            return m_instance is INotifyPropertyChanged
                 ? new Subscription(onNext, this)
-                : (IDisposable)EmptyDisposable.Instance;
+                : EmptyDisposable.Instance;
         }
 
         sealed class Subscription : IDisposable
@@ -76,8 +76,7 @@ namespace NormeTra.UaServer
                 // over.
                 if (e.PropertyName == m_descriptor.PropertyName)
                 {
-                    var newValue = m_descriptor.Targets;
-                    m_action(newValue);
+                    m_action(m_descriptor.Targets);
                 }
             }
 
