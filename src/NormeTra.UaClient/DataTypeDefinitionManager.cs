@@ -394,7 +394,7 @@ namespace NormeTra.UaClient
         {
             if (TraceClientModuleInfo.IncludeInterfaceCall)
             {
-                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueAsyc)}({value?.TypeId}, {(object)value?.Body})");
+                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueAsyc)}({value?.TypeId}, {value?.Body})");
             }
             return await ParseValueAsync(value).ConfigureAwait(false);
         }
@@ -408,7 +408,7 @@ namespace NormeTra.UaClient
         {
             if (TraceClientModuleInfo.IncludeInterfaceCall)
             {
-                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueAsync)}({value?.TypeId}, {(object)value?.Body})");
+                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueAsync)}({value?.TypeId}, {value?.Body})");
             }
             try
             {
@@ -485,7 +485,7 @@ namespace NormeTra.UaClient
         {
             if (TraceClientModuleInfo.IncludeInterfaceCall)
             {
-                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueInternalAsync)}({value?.TypeId}, {(object)value?.Body})");
+                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueInternalAsync)}({value?.TypeId}, {value?.Body})");
             }
             try
             {
@@ -1441,7 +1441,7 @@ namespace NormeTra.UaClient
 
         private GenericStructuredDataTypeDefinition CreateAndAddStructure(DataTypeRequestedData data, List<DataTypeRequestedData> fetchedData)
         {
-            var structame = data.DataTypeDefinition as StructureDefinitionDataType;
+            var structureDefinition = data.DataTypeDefinition as StructureDefinitionDataType;
             var structure  = data.GenericStructureDefinition;
 
             if (structure == null)
@@ -1449,9 +1449,9 @@ namespace NormeTra.UaClient
                 throw new ArgumentException("data.GenericStructureDefinition is null", nameof(structure));
             }
 
-            if (structame != null)
+            if (structureDefinition != null)
             {
-                structure.StructureType = structame.StructureType;
+                structure.StructureType = structureDefinition.StructureType;
             }
             else
             {
@@ -1486,9 +1486,9 @@ namespace NormeTra.UaClient
             {
                 this.AddDataType(structure);
 
-                if (structame != null)
+                if (structureDefinition != null)
                 {
-                    foreach (var field in structame.Fields)
+                    foreach (var field in structureDefinition.Fields)
                     {
                         if (!this.TryGetDataType(field.DataType, out var fieldType))
                         {
@@ -1740,28 +1740,28 @@ namespace NormeTra.UaClient
                         }
                     }
                 }
-                else if (ret is GenericEncodeableUnion geu)
+                else if (ret is GenericEncodeableUnion union)
                 {
                     // SwitchField counts from 1 and 0 means no field is chosen, so field n lives
                     // at Fields[n - 1].
-                    if (geu.SwitchField > 0 && geu.SwitchField <= structureDefinition.Fields.Count())
+                    if (union.SwitchField > 0 && union.SwitchField <= structureDefinition.Fields.Count())
                     {
-                        var field = structureDefinition.Fields[(int) (geu.SwitchField - 1)];
+                        var field = structureDefinition.Fields[(int) (union.SwitchField - 1)];
                         if (field.BuiltInType == BuiltInType.ExtensionObject)
                         {
                             if (field.ValueRank == ValueRanks.Scalar) // Scalar
                             {
-                                var extensionObject = geu[field.Name].ToExtensionObject();
+                                var extensionObject = union[field.Name].ToExtensionObject();
                                 if (extensionObject != null && extensionObject.Encoding == ExtensionObjectEncoding.Binary)
                                 {
                                     // Decode subtypes
                                     var encodeableObject = await this.ParseValueInternalAsync(extensionObject).ConfigureAwait(false);
-                                    geu[field.Name] = new Variant(encodeableObject);
+                                    union[field.Name] = new Variant(encodeableObject);
                                 }
                             }
                             else if (field.ValueRank == ValueRanks.OneDimension) // OneDimensional
                             {
-                                var extensionObjects    = geu[field.Name].ToExtensionObjectArray();
+                                var extensionObjects    = union[field.Name].ToExtensionObjectArray();
                                 var newExtensionObjects = new List<ExtensionObject>();
 
                                 foreach (var extensionObject in extensionObjects)
@@ -1778,7 +1778,7 @@ namespace NormeTra.UaClient
                                     }
                                 }
 
-                                geu[field.Name] = new Variant(newExtensionObjects);
+                                union[field.Name] = new Variant(newExtensionObjects);
                             }
                         }
                     }
@@ -1854,29 +1854,29 @@ namespace NormeTra.UaClient
                         }
                     }
                 }
-                else if (ret is GenericEncodeableUnion geu)
+                else if (ret is GenericEncodeableUnion union)
                 {
-                    if (geu.SwitchField > 0 && geu.SwitchField <= structureDefinition.Fields.Count())
+                    if (union.SwitchField > 0 && union.SwitchField <= structureDefinition.Fields.Count())
                     {
-                        var field = structureDefinition.Fields[(int) (geu.SwitchField - 1)];
+                        var field = structureDefinition.Fields[(int) (union.SwitchField - 1)];
                         if (field.BuiltInType == BuiltInType.ExtensionObject)
                         {
                             Variant           variant;
                             if (field.ValueRank == ValueRanks.Scalar) // Scalar
                             {
-                                variant      = geu[field.Name];
+                                variant      = union[field.Name];
                                 var extensionObject = variant.ToExtensionObject();
                                 if (extensionObject.Encoding == ExtensionObjectEncoding.Binary)
                                 {
                                     // Decode subtypes
                                     var encodeableObject = this.ParseValueInternalWithoutFetching(extensionObject);
-                                    geu[field.Name] = new Variant(encodeableObject);
+                                    union[field.Name] = new Variant(encodeableObject);
                                     return;
                                 }
                             }
                             else if (field.ValueRank == ValueRanks.OneDimension) // OneDimensional
                             {
-                                variant = geu[field.Name];
+                                variant = union[field.Name];
                                 var extensionObjects    = variant.ToExtensionObjectArray();
                                 var newExtensionObjects = new List<ExtensionObject>();
 
@@ -1893,7 +1893,7 @@ namespace NormeTra.UaClient
                                         newExtensionObjects.Add(extensionObject);
                                     }
                                 }
-                                geu[field.Name] = new Variant(newExtensionObjects);
+                                union[field.Name] = new Variant(newExtensionObjects);
                             }
                         }
                     }
@@ -1912,7 +1912,7 @@ namespace NormeTra.UaClient
         {
             if (TraceClientModuleInfo.IncludeInterfaceCall)
             {
-                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueInternalWithoutFetching)}({value?.TypeId}, {(object)value?.Body})");
+                TraceClientModuleInfo.InterfaceCall($"=> {nameof(DataTypeDefinitionManager)}.{nameof(ParseValueInternalWithoutFetching)}({value?.TypeId}, {value?.Body})");
             }
             try
             {
@@ -2152,13 +2152,13 @@ namespace NormeTra.UaClient
                         }
                         else
                         {
-                            var subtype = (NodeId) references[0].NodeId;
+                            var superTypeId = (NodeId) references[0].NodeId;
 
                             // Reaching RootFolder ends the walk without a result, and the entry
                             // stays Null.
-                            if (subtype != ObjectIds.RootFolder)
+                            if (superTypeId != ObjectIds.RootFolder)
                             {
-                                if (this.TryGetDataType(subtype, out var superType))
+                                if (this.TryGetDataType(superTypeId, out var superType))
                                 {
                                     // Got the BuiltInType
                                     data.BuiltInTypes[i] = superType.BuiltInType;
@@ -2166,7 +2166,7 @@ namespace NormeTra.UaClient
                                 else
                                 {
                                     // Found next intermediate dataType to go to the next recursion step
-                                    data.IntermediateDataTypeIds[i] = subtype;
+                                    data.IntermediateDataTypeIds[i] = superTypeId;
                                     foundUnknownDataType           = true;
                                 }
                             }
