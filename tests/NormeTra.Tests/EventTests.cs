@@ -21,7 +21,7 @@ namespace NormeTra.Tests
         {
             var model = new BaseEventModel
             {
-                EventType = new NodeId(2041),
+                EventType = ObjectTypeIds.BaseEventType,
                 SourceNode = new NodeId("Boiler", 2),
                 SourceName = "Boiler",
                 Message = new LocalizedText("hot"),

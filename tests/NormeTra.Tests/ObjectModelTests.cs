@@ -141,7 +141,7 @@ namespace NormeTra.Tests
                 IncludeStatus = true,
                 SerializationDepth = 2,
                 CustomMetaDataRef = new NodeId(5, 1),
-                IncludeReferenceTypes = new[] { new NodeId(47) },
+                IncludeReferenceTypes = new[] { ReferenceTypeIds.HasComponent },
                 SerializedData = new ExtensionObject(new Range { High = 1 })
             };
 
